@@ -102,8 +102,7 @@ public class AbstractPhysicalObject
     public WorldCoordinate pos;
     public PhysicalObject realizedObject;
 
-    public AbstractPhysicalObject(World world, PhysicalObject realizedObject, WorldCoordinate pos, EntityID ID)
-        { this.realizedObject = realizedObject; this.pos = pos; }
+    public AbstractPhysicalObject(World world, PhysicalObject realizedObject, WorldCoordinate pos, EntityID ID) { this.realizedObject = realizedObject; this.pos = pos; }
 
     public void RealizeInRoom()
     {
