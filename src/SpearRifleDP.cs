@@ -116,7 +116,7 @@ public class SpearRifleDP : BaseUnityPlugin
             }
             else
             {
-                return new Vector2((float)(self.grabbedBy[0].grabber as Player).ThrowDirection, 0);
+                return new Vector2((self.grabbedBy[0].grabber as Player).ThrowDirection, 0);
             }
         }
         else return orig(self);
@@ -148,7 +148,7 @@ public class SpearRifleDP : BaseUnityPlugin
             // verticalAddition scales jetpack lift by the player's vertical speed. Falling at -20
             // gives 7 - 0.2 * -20 = 11, so SelfCancel becomes 9 + 11 = 20; speeds between -10 and
             // 10 add nothing; rising at 10 or more subtracts 7, giving 2.
-            if ((self.grabbedBy[0].grabber as Player).firstChunk.vel.y < (float)-10)
+            if ((self.grabbedBy[0].grabber as Player).firstChunk.vel.y < -10f)
             {
                 verticalAddition = 7f - 0.2f * (self.grabbedBy[0].grabber as Player).firstChunk.vel.y;
             }
@@ -177,19 +177,19 @@ public class SpearRifleDP : BaseUnityPlugin
             abspear.RealizeInRoom();
             if (Input.GetKey(Options.DownAimToggle.Value))
             {
-                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber as Player, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(horizontalOffset, 0), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2(0, -1), 1, eu);
+                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(horizontalOffset, 0), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2(0, -1), 1, eu);
             }
             else if (Input.GetKey(Options.UpAimToggle.Value))
             {
-                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber as Player, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(horizontalOffset, 0), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2(0, 1), 1, eu);
+                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(horizontalOffset, 0), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2(0, 1), 1, eu);
             }
             else if (Input.GetKey(Options.ReverseAimToggle.Value))
             {
-                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber as Player, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(verticalOffset, horizontalOffset), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2((self.grabbedBy[0].grabber as Player).ThrowDirection * -1, 0), 1, eu);
+                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(verticalOffset, horizontalOffset), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2((self.grabbedBy[0].grabber as Player).ThrowDirection * -1, 0), 1, eu);
             }
             else
             {
-                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber as Player, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(verticalOffset, horizontalOffset), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2((self.grabbedBy[0].grabber as Player).ThrowDirection, 0), 1, eu);
+                (abspear.realizedObject as Spear).Thrown(self.grabbedBy[0].grabber, self.firePos + (-0.5f + UnityEngine.Random.value) * new Vector2(verticalOffset, horizontalOffset), (self.firstChunk.pos - self.aimDir * 2.5f), new IntVector2((self.grabbedBy[0].grabber as Player).ThrowDirection, 0), 1, eu);
 
             }
             self.room.PlaySound(SoundID.HUD_Food_Meter_Fill_Plop_A, self.grabbedBy[0].grabber.mainBodyChunk, false, 1f, 3.5f + UnityEngine.Random.value * 2f);
