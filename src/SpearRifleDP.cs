@@ -73,7 +73,7 @@ public class SpearRifleDP : BaseUnityPlugin
         {
             lastRifle = 1;
         }
-        else if (!Input.GetKey(Options.SpawnRifle.Value) && lastRifle != 0 && lastRifle == 1)
+        else if (!Input.GetKey(Options.SpawnRifle.Value) && lastRifle == 1)
         {
             lastRifle = 0;
         }
