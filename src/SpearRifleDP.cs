@@ -164,14 +164,14 @@ public class SpearRifleDP : BaseUnityPlugin
                 SelfCancel = verticalOffset + verticalAddition;
             }
 
-            Color textColor = new Color(0.5f, 1, 1);
+            Color shotColor = new Color(0.5f, 1, 1);
             // Ten sparks in random directions, biased along the aim.
             for (int j = 0; j < 10; j++)
             {
-                self.room.AddObject(new Spark(self.firePos, Custom.DegToVec(360f * UnityEngine.Random.value) * 5f * UnityEngine.Random.value + self.aimDir * 100f * UnityEngine.Random.value, textColor, null, 3, 8));
+                self.room.AddObject(new Spark(self.firePos, Custom.DegToVec(360f * UnityEngine.Random.value) * 5f * UnityEngine.Random.value + self.aimDir * 100f * UnityEngine.Random.value, shotColor, null, 3, 8));
             }
 
-            self.light.color = textColor;
+            self.light.color = shotColor;
             // Holding the explosive key at the moment of firing picks an explosive spear.
             AbstractSpear abspear = new AbstractSpear(self.room.world, null, self.room.GetWorldCoordinate(self.firePos), self.room.game.GetNewID(), Input.GetKey(Options.ExplosiveSpearToggle.Value));
             abspear.RealizeInRoom();
